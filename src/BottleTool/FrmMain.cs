@@ -812,7 +812,7 @@ namespace BottleTool
 		/// </summary>
 		public void initCounterOption(){
 			option.CounterText = txtCountSetting.Text;
-			string temp = option.CounterText.Replace("\r\n","\r");
+			string temp = option.CounterText.Replace("\r\n","\r").Replace("\n","\r");
 			string[] counters = temp.Split('\r');
 			counternums = new ArrayList();
 			for(int i = 0; i < counters.Length ; i++){
