@@ -48,7 +48,7 @@ namespace BottleTool.Tests
 			WebRequest.DefaultWebProxy = new WebProxy("127.0.0.1", ((IPEndPoint)server.LocalEndpoint).Port);
 			try{
 				using( FrmMain form = FormDriver.Open()){
-					string result = Count(form, "2000\r\n500\n\nabc");
+					string result = Count(form, "500\r\n2000\n\nabc");
 					Assert.Equal("GET http://bottle.example/viewlog2.cgi?year=" + now.Year + "&month=" + now.Month + " HTTP/1.1", request);
 					Assert.Equal("総瓶数：1234\r\n今日の瓶数：7\r\n2000瓶まであと766瓶\r\n------------\r\n" +
 						now.ToString("yyyy/MM/") + last.ToString("00") + " 0" + (last == other ? 3 : 7) + "瓶\r\n" +
