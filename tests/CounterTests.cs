@@ -33,15 +33,20 @@ namespace BottleTool.Tests
 			server.Start();
 			string request = null;
 			Thread serve = new Thread(() => {
-				using( TcpClient client = server.AcceptTcpClient()){
-					NetworkStream stream = client.GetStream();
-					StreamReader reader = new StreamReader(stream);
-					request = reader.ReadLine();
-					while( reader.ReadLine() != "") {}
-					byte[] body = Encoding.GetEncoding("Shift_JIS").GetBytes(page);
-					byte[] head = Encoding.ASCII.GetBytes("HTTP/1.0 200 OK\r\nContent-Length: " + body.Length + "\r\n\r\n");
-					stream.Write(head, 0, head.Length);
-					stream.Write(body, 0, body.Length);
+				try{
+					for( int i = 0; i < 4; i++)
+						using( TcpClient client = server.AcceptTcpClient()){
+							NetworkStream stream = client.GetStream();
+							StreamReader reader = new StreamReader(stream);
+							if( i == 0)
+								request = reader.ReadLine();
+							while( reader.ReadLine() != "") {}
+							byte[] body = Encoding.GetEncoding("Shift_JIS").GetBytes(page);
+							byte[] head = Encoding.ASCII.GetBytes("HTTP/1.0 200 OK\r\nContent-Length: " + body.Length + "\r\n\r\n");
+							stream.Write(head, 0, head.Length);
+							stream.Write(body, 0, body.Length);
+						}
+				}catch(SocketException){
 				}
 			});
 			serve.Start();
@@ -49,6 +54,9 @@ namespace BottleTool.Tests
 			try{
 				using( FrmMain form = FormDriver.Open()){
 					string result = Count(form, "500\r\n2000\n\nabc");
+					/* each count lets its connection go, so later ones are not kept waiting */
+					for( int i = 1; i < 4; i++)
+						Assert.Equal(result, Count(form, "500\r\n2000\n\nabc"));
 					Assert.Equal("GET http://bottle.example/viewlog2.cgi?year=" + now.Year + "&month=" + now.Month + " HTTP/1.1", request);
 					Assert.Equal("総瓶数：1234\r\n今日の瓶数：7\r\n2000瓶まであと766瓶\r\n------------\r\n" +
 						now.ToString("yyyy/MM/") + last.ToString("00") + " 0" + (last == other ? 3 : 7) + "瓶\r\n" +

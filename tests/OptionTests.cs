@@ -20,7 +20,8 @@ namespace BottleTool.Tests
 			FormDriver.Get<NumericUpDown>(form, "numGakonPower").Value = 5;
 			FormDriver.Get<TabControl>(form, "tabMain").SelectedTab = FormDriver.Get<TabPage>(form, "tpMunch");
 			form.Close();
-			Assert.True(File.Exists(file));
+			/* the saved file is closed: nothing holds it open */
+			File.Open(file, FileMode.Open, FileAccess.ReadWrite, FileShare.None).Close();
 
 			using( form = FormDriver.Open()){
 				Assert.Equal("1000\r\n2000", FormDriver.Get<TextBox>(form, "txtCountSetting").Text);

@@ -786,6 +786,8 @@ namespace BottleTool
 					}
 				}
 			}
+			sr.Close();
+			res.Close();
 			txtCountResult.Text = "総瓶数："+totalbottle+"\r\n";
 			if( dTPCount.Value.Year == DateTime.Now.Year && dTPCount.Value.Month == DateTime.Now.Month)
 				if(today != -1)
@@ -833,7 +835,8 @@ namespace BottleTool
 			try{
 				fileinfo1 = new FileInfo(Application.StartupPath + @"\btoption.xml");
 				XmlSerializer serializer = new XmlSerializer(typeof(Option));
-				option = (Option)serializer.Deserialize(fileinfo1.Open(FileMode.Open, FileAccess.Read, FileShare.ReadWrite));
+				using( FileStream fs = fileinfo1.Open(FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
+					option = (Option)serializer.Deserialize(fs);
 			}catch(Exception){
 				
 			}	
@@ -884,7 +887,8 @@ namespace BottleTool
 			try{
 				fileinfo1 = new FileInfo(Application.StartupPath + @"\btoption.xml");
 				XmlSerializer serializer1 = new XmlSerializer(typeof(Option));
-				serializer1.Serialize(fileinfo1.Open(FileMode.Create, FileAccess.Write, FileShare.ReadWrite), option);
+				using( FileStream fs1 = fileinfo1.Open(FileMode.Create, FileAccess.Write, FileShare.ReadWrite))
+					serializer1.Serialize(fs1, option);
 			}catch(Exception){
 				
 			}	
@@ -1224,9 +1228,8 @@ namespace BottleTool
 			Encoding jcode;
 			jcode = new UnicodeEncoding(false,false);
 
-			// Sized at twice the symbol count, while only half the symbol count is ever filled.
-			// The rest stays zero and is decoded as trailing U+0000 characters.
-			byte[] bytes = new byte[fromstr.Length * 2];
+			// Two symbols make one byte.
+			byte[] bytes = new byte[fromstr.Length / 2];
 			bool success=true;
 			for( int i = 0 ; i < fromstr.Length; i += 2){
 				string str = fromstr.Substring(i,1);
