@@ -755,10 +755,10 @@ namespace BottleTool
 			// updates day, which is then applied to the next per-day count line.
 			while((line=sr.ReadLine())!=null){
 				if( totalbottle == -1){
-					System.Text.RegularExpressions.Match m2 = rTotal.Match(line);
-					if (m2.Success) {
+					Match mTotal = rTotal.Match(line);
+					if (mTotal.Success) {
 						try{
-							totalbottle=int.Parse(m2.Groups[1].Value);
+							totalbottle=int.Parse(mTotal.Groups[1].Value);
 						}catch(Exception){
 						}
 					}
@@ -831,11 +831,11 @@ namespace BottleTool
 		private void FrmMain_Load(object sender, System.EventArgs e)
 		{
 			/* ボトルツールのオプションをロードする */
-			FileInfo fileinfo1 = null;
+			FileInfo fileinfo = null;
 			try{
-				fileinfo1 = new FileInfo(Application.StartupPath + @"\btoption.xml");
+				fileinfo = new FileInfo(Application.StartupPath + @"\btoption.xml");
 				XmlSerializer serializer = new XmlSerializer(typeof(Option));
-				using( FileStream fs = fileinfo1.Open(FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
+				using( FileStream fs = fileinfo.Open(FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
 					option = (Option)serializer.Deserialize(fs);
 			}catch(Exception){
 				
@@ -877,7 +877,7 @@ namespace BottleTool
 		private void FrmMain_Closed(object sender, System.EventArgs e)
 		{
 			/* ボトルツールのオプションをセーブ */
-			FileInfo fileinfo1 = null;
+			FileInfo fileinfo = null;
 			option.CounterText = txtCountSetting.Text.Replace("\r\n","///");
 			option.MunchPower = (int)numMunch.Value;
 			option.PataQuick = chkPataQuick.Checked;
@@ -885,10 +885,10 @@ namespace BottleTool
 			option.GakonPower = (int)numGakonPower.Value;
 			option.SelectedTab = tabMain.SelectedTab.Text;
 			try{
-				fileinfo1 = new FileInfo(Application.StartupPath + @"\btoption.xml");
-				XmlSerializer serializer1 = new XmlSerializer(typeof(Option));
-				using( FileStream fs1 = fileinfo1.Open(FileMode.Create, FileAccess.Write, FileShare.ReadWrite))
-					serializer1.Serialize(fs1, option);
+				fileinfo = new FileInfo(Application.StartupPath + @"\btoption.xml");
+				XmlSerializer serializer = new XmlSerializer(typeof(Option));
+				using( FileStream fs = fileinfo.Open(FileMode.Create, FileAccess.Write, FileShare.ReadWrite))
+					serializer.Serialize(fs, option);
 			}catch(Exception){
 				
 			}	
@@ -1388,13 +1388,13 @@ namespace BottleTool
             }
             for (int i = 0; i < names.Length; i++)
             {
-                FineFMOData FMOData = (FineFMOData)finefmo.GetApplicationData(names[i]);
-                if (FMOData != null)
+                FineFMOData data = finefmo.GetApplicationData(names[i]);
+                if (data != null)
                 {
-                    string[] names1 = FMOData.GetProperty("Capability");
+                    string[] capabilities = data.GetProperty("Capability");
                     // Only applications whose first Capability value contains SetScriptPartial are
                     // listed, since btnFinePaste sends the OnFINESetScriptPartial event.
-                    if (names1 != null && names1[0].IndexOf("SetScriptPartial") != -1)
+                    if (capabilities != null && capabilities[0].IndexOf("SetScriptPartial") != -1)
                         cboFineApps.Items.Add(names[i]);
                 }
             }
