@@ -1158,7 +1158,7 @@ namespace BottleTool
 			for( int i = 0; i < bytes.Length; i++)
 				for( int j = 0; j < 8; j++)
 					if(ba[i*8+j])
-						bytes[i]+= (byte) ((int)1<<j);
+						bytes[i]+= (byte) (1<<j);
 			/* 文字コードに戻す */
 			return jcode.GetString(bytes);
 		}
@@ -1237,7 +1237,7 @@ namespace BottleTool
 				try{
 					for( int j = 0; j < 16; j++){
 						if( str == oldmoai[j]){
-							first = (byte)((byte)j << 4);
+							first = (byte)(j << 4);
 							break;
 						}
 					}
@@ -1373,7 +1373,7 @@ namespace BottleTool
 		private void btnFineReload_Click(object sender, System.EventArgs e)
 		{
             // The FineFMO object is created once and reused. Later clicks only refresh it.
-            if (!(finefmo is FineFMO))
+            if (finefmo == null)
             {
                 finefmo = new FineFMO();
             }
@@ -1423,7 +1423,7 @@ namespace BottleTool
 					break;
 			}
 			/* 本来の情報のみを抽出 */
-            FineFMOData data = (FineFMOData)finefmo.GetApplicationData((string)cboFineApps.Text);
+            FineFMOData data = finefmo.GetApplicationData(cboFineApps.Text);
 			if( data == null)
 				return;
 			string[] HWnds = data.GetProperty("HWnd");
