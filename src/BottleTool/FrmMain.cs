@@ -814,8 +814,7 @@ namespace BottleTool
 		/// </summary>
 		public void initCounterOption(){
 			option.CounterText = txtCountSetting.Text;
-			string temp = option.CounterText.Replace("\r\n","\r").Replace("\n","\r");
-			string[] counters = temp.Split('\r');
+			string[] counters = option.CounterText.Replace("\r\n","\r").Replace("\n","\r").Split('\r');
 			counternums = new ArrayList();
 			for(int i = 0; i < counters.Length ; i++){
 				if( counters[i] != ""){
@@ -831,9 +830,8 @@ namespace BottleTool
 		private void FrmMain_Load(object sender, System.EventArgs e)
 		{
 			/* ボトルツールのオプションをロードする */
-			FileInfo fileinfo = null;
 			try{
-				fileinfo = new FileInfo(Application.StartupPath + @"\btoption.xml");
+				FileInfo fileinfo = new FileInfo(Application.StartupPath + @"\btoption.xml");
 				XmlSerializer serializer = new XmlSerializer(typeof(Option));
 				using( FileStream fs = fileinfo.Open(FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
 					option = (Option)serializer.Deserialize(fs);
@@ -871,13 +869,11 @@ namespace BottleTool
 
 			btnFineReload_Click(null,null);
 			// FindString returns -1 when no entry matches, which leaves nothing selected.
-			int i2 = cboFineApps.FindString("SARS");
-			cboFineApps.SelectedIndex = i2;
+			cboFineApps.SelectedIndex = cboFineApps.FindString("SARS");
 		}
 		private void FrmMain_Closed(object sender, System.EventArgs e)
 		{
 			/* ボトルツールのオプションをセーブ */
-			FileInfo fileinfo = null;
 			option.CounterText = txtCountSetting.Text.Replace("\r\n","///");
 			option.MunchPower = (int)numMunch.Value;
 			option.PataQuick = chkPataQuick.Checked;
@@ -885,7 +881,7 @@ namespace BottleTool
 			option.GakonPower = (int)numGakonPower.Value;
 			option.SelectedTab = tabMain.SelectedTab.Text;
 			try{
-				fileinfo = new FileInfo(Application.StartupPath + @"\btoption.xml");
+				FileInfo fileinfo = new FileInfo(Application.StartupPath + @"\btoption.xml");
 				XmlSerializer serializer = new XmlSerializer(typeof(Option));
 				using( FileStream fs = fileinfo.Open(FileMode.Create, FileAccess.Write, FileShare.ReadWrite))
 					serializer.Serialize(fs, option);
@@ -1184,16 +1180,12 @@ namespace BottleTool
 			int datanumber=(int)(Math.Ceiling(ba.Length / 3.0) * 3);
 		
 		for(int i = 0; i < datanumber; i += 3){
-				bool temp1,temp2,temp3;
-				temp1 = getBits(i,ba);
-				temp2 = getBits(i+1,ba);
-				temp3 = getBits(i+2,ba);
 				int index=0;
-				if( temp1)
+				if( getBits(i,ba))
 					index += 4;
-				if( temp2)
+				if( getBits(i+1,ba))
 					index += 2;
-				if( temp3)
+				if( getBits(i+2,ba))
 					index ++;
 				sb.Append(moai[index]);
 			}
