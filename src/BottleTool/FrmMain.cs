@@ -913,9 +913,9 @@ namespace BottleTool
 			Random r = new Random();
 			StringBuilder sb = new StringBuilder();
 			for( int i = 0; i < txtMunchBefore.Text.Length; i++){
-				char temp = txtMunchBefore.Text[i];
-				sb.Append(temp);
-				int index = hira.IndexOf(temp);
+				char c = txtMunchBefore.Text[i];
+				sb.Append(c);
+				int index = hira.IndexOf(c);
 				if( index != -1){
 					int orgboin = boin1.IndexOf(boin[index]);
 					// Next's bound is exclusive, so the count of added vowels runs from 0 to
@@ -1088,13 +1088,13 @@ namespace BottleTool
 			StringBuilder sb = new System.Text.StringBuilder();
 			bool issame = true;
 			for( int i = 0; i < txtGakonBefore.Text.Length; i++){
-				char text = txtGakonBefore.Text[i];
+				char c = txtGakonBefore.Text[i];
 				if( issame){
-					sb.Append(@"\s[2000]"+text);
+					sb.Append(@"\s[2000]"+c);
 					sb.Append("\\w"+numGakonPower.Value.ToString());
 					issame = false;
 				}else{
-					sb.Append(@"\s[2001]"+text);
+					sb.Append(@"\s[2001]"+c);
 					sb.Append("\\w"+numGakonPower.Value.ToString());
 					issame = true;
 				}
@@ -1227,7 +1227,7 @@ namespace BottleTool
 				string str = fromstr.Substring(i,1);
 				byte first=0,second=0;
 				try{
-					for( int j = 0; j < 16; j++){
+					for( int j = 0; j < oldmoai.Length; j++){
 						if( str == oldmoai[j]){
 							first = (byte)(j << 4);
 							break;
@@ -1236,7 +1236,7 @@ namespace BottleTool
 					// With an odd number of symbols this Substring runs past the end and throws,
 					// and the catch turns that into the failure text.
 					str= fromstr.Substring(i+1,1);
-					for( int j = 0; j < 16; j++){
+					for( int j = 0; j < oldmoai.Length; j++){
 						if(str == oldmoai[j]){
 							second = (byte)j ;
 							break;
